@@ -1,0 +1,9 @@
+namespace PreciseWind
+{
+    /// <summary>
+    /// Declares no members, so instances hold no state.
+    /// </summary>
+    class ChangeLog
+    {
+    }
+}
