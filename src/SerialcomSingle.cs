@@ -60,7 +60,7 @@ namespace PreciseWind
                 logtxtbox.AppendText(ex.Message);
                 return false;
             }
-            catch (ArgumentException ex)
+            catch (Exception ex) when (ex is ArgumentException || ex is System.IO.IOException)
             {
                 logtxtbox.Text = "Invalid COM port. " + DateTime.Now.ToString("HH:mm:ss tt") + _newline;
                 logtxtbox.AppendText(ex.Message);

@@ -48,6 +48,10 @@ namespace PreciseWind
         bool firstrun = true;
         String _newline = "\r\n";
         /// <summary>
+        /// One event logger for every input: each holds the hour's event file open.
+        /// </summary>
+        static DataLogger dl = new DataLogger();
+        /// <summary>
         /// Static: setting coginuse on any instance changes it for every instance.
         /// </summary>
         static bool _coginuse = true;
@@ -265,7 +269,6 @@ namespace PreciseWind
         {
             int success = 1;//positive on success
             TextBox logtxtbox = Application.OpenForms["MainForm"].Controls["logtxtbox"] as TextBox;
-            DataLogger dl = new DataLogger();
             if (_connected && _networkstream.CanRead)
             {
                 // The counter resets before parsing. If the packet then fails to parse, the catch
