@@ -172,7 +172,7 @@ namespace PreciseWind
             if (tickcount % loggingwindow == 0)
             {
                 Wind_data logwind = computewind(loggingwindow);
-                dl.WriteInLogFile(DateTime.Now.ToString("HH:mm:ss") + ";" + speedtext(logwind.truespeed) + ";" + angletext(logwind.trueradangle, "0") + ";"
+                dl.WriteInLogFile(DateTime.Now.ToString("HH:mm:ss", CultureInfo.InvariantCulture) + ";" + speedtext(logwind.truespeed) + ";" + angletext(logwind.trueradangle, "0") + ";"
                     + speedtext(logwind.apparentspeed) + ";" + angletext(logwind.apparentradangle, "0") + _newline, settings.Wind_Unit);
             }
             if (serial != null && serial.connected)
@@ -189,7 +189,7 @@ namespace PreciseWind
         /// wind. Speeds are in knots; angles are where the wind blows from, relative to the bow, in
         /// radians in [0, 2π).
         /// </summary>
-        internal Wind_data computewind(int readings)
+        private Wind_data computewind(int readings)
         {
             double ax = 0d;
             double ay = 0d;

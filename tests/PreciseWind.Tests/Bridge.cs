@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -19,14 +20,18 @@ namespace PreciseWind.Tests
     internal static class Bridge
     {
         /// <summary>
-        /// The window with every input and the serial output off, and a logging window that the
-        /// tests do not reach.
+        /// The window with the default settings, whatever was saved, but with every input and the
+        /// serial output off and a logging window that the tests do not reach.
         /// </summary>
         public static MainForm Open()
         {
             MainForm form = new MainForm();
             form.Show();
             XmlData settings = Settings(form);
+            foreach (PropertyInfo property in typeof(XmlData).GetProperties())
+            {
+                property.SetValue(settings, property.GetValue(new XmlData()));
+            }
             settings.ANEM1_inuse = settings.ANEM2_inuse = settings.ANEM3_inuse = "0";
             settings.GYRO_inuse = settings.GPS_inuse = settings.SERIALinsue = "0";
             settings.dataloggingwindow = "10 min";

@@ -19,7 +19,7 @@ namespace PreciseWind.Tests
             return input;
         }
 
-        static double Latest(TCPcomSingle input)
+        static double LatestTrack(TCPcomSingle input)
         {
             return input.GPS_Data_Buffer_Array[input.Circularindex - 1].track_made_good;
         }
@@ -58,13 +58,13 @@ namespace PreciseWind.Tests
                 gps.coginuse = true;
                 receiver.Send("GPVTG,090.0,T,,M,10.0,N,18.5,K,A");
                 gps.InputPulling();
-                Assert.Equal(Math.PI / 2, Latest(gps), 6);
+                Assert.Equal(Math.PI / 2, LatestTrack(gps), 6);
                 Assert.Equal(10.0, gps.GPS_Data_Buffer_Array[gps.Circularindex - 1].sog_knots);
 
                 gps.coginuse = false;
                 receiver.Send("GPVTG,090.0,T,,M,10.0,N,18.5,K,A");
                 gps.InputPulling();
-                Assert.Equal(1.0, Latest(gps));
+                Assert.Equal(1.0, LatestTrack(gps));
                 gps.coginuse = true;
             }
         }
