@@ -64,7 +64,6 @@ namespace PreciseWind
         private void startbtn_Click(object sender, EventArgs e)
         {
             dl.CheckFolder();
-            // The serial output opens first: its error messages replace the log box text.
             if (settings.SERIALinsue == "1")
             {
                 serial = new SerialcomSingle();
@@ -122,7 +121,6 @@ namespace PreciseWind
             if (serial != null && serial.connected)
             {
                 serial.StopOUTPUTCon();
-                serial.connected = false;
             }
             startbtn.Enabled = true;
             stopbtn.Enabled = false;

@@ -164,6 +164,8 @@ namespace PreciseWind
                 g.DrawPolygon(curvePen, curvePts);
                 curvePen.Width = 4;
                 g.DrawLine(curvePen, tracer[0].X, tracer[0].Y, tracer[1].X, tracer[1].Y);
+                curvePen.Dispose();
+                myBrush.Dispose();
             }
             // Assigning the Image makes the PictureBox show the new drawing.
             pbx.Image = bitmap;

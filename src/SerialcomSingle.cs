@@ -50,8 +50,8 @@ namespace PreciseWind
             TextBox logtxtbox = Application.OpenForms["MainForm"].Controls["logtxtbox"] as TextBox;
             try
             {
-                // The port is always opened at 9600 baud, no parity, 8 data bits and one stop bit.
-                _serialport = new SerialPort(_portname, 9600, Parity.None, 8, StopBits.One);
+                // The port opens at baudrate, no parity, 8 data bits and one stop bit.
+                _serialport = new SerialPort(_portname, int.Parse(_baudrate), Parity.None, 8, StopBits.One);
                 _serialport.Open();
             }
             catch (UnauthorizedAccessException ex)
@@ -62,13 +62,13 @@ namespace PreciseWind
             }
             catch (Exception ex) when (ex is ArgumentException || ex is System.IO.IOException)
             {
-                logtxtbox.Text = "Invalid COM port. " + DateTime.Now.ToString("HH:mm:ss tt") + _newline;
+                logtxtbox.AppendText("Invalid COM port. " + DateTime.Now.ToString("HH:mm:ss tt") + _newline);
                 logtxtbox.AppendText(ex.Message);
                 return false;
             }
             catch (InvalidOperationException ex)
             {
-                logtxtbox.Text = "COM port already in use. " + DateTime.Now.ToString("HH:mm:ss tt") + _newline;
+                logtxtbox.AppendText("COM port already in use. " + DateTime.Now.ToString("HH:mm:ss tt") + _newline);
                 logtxtbox.AppendText(ex.Message);
                 return false;
             }
@@ -83,8 +83,12 @@ namespace PreciseWind
         #region Close
         public void StopOUTPUTCon()
         {
-            // Dispose also closes the port.
-            _serialport.Dispose();
+            // Dispose also closes the port. Before any start there is no port to close.
+            if (_serialport != null)
+            {
+                _serialport.Dispose();
+            }
+            _connected = false;
         }
         #endregion
         #region declarations

@@ -183,6 +183,7 @@ namespace PreciseWind
             {
                 try
                 {
+                    _tcpclient.Dispose();
                     _tcpclient = new TcpClient(_ip, _portno);
                     _networkstream = _tcpclient.GetStream();
                 }
@@ -400,7 +401,8 @@ namespace PreciseWind
         #region timout
         /// <summary>
         /// Counts one missed cycle. Repeating the last reading keeps the ring buffer advancing
-        /// through brief losses. The result becomes -1 once the count reaches _maxtimeoutcount.
+        /// through brief losses; before the first reading there is nothing to repeat. The result
+        /// becomes -1 once the count reaches _maxtimeoutcount.
         /// Example: with a limit of 5, the fifth consecutive miss returns -1, and the count keeps
         /// rising until a packet arrives.
         /// </summary>
@@ -409,7 +411,7 @@ namespace PreciseWind
             int success = 1;//positive on the end of the day till proven wrong ;)
             timeoutcount = _timeoutcount + 1;
             TextBox logtxtbox = Application.OpenForms["MainForm"].Controls["logtxtbox"] as TextBox;
-            if (timeoutcount <= _maxtimeoutcount)
+            if (timeoutcount < _maxtimeoutcount && !firstrun)
             {
                 if (_instrumenttype == "anem")
                 {
@@ -426,15 +428,15 @@ namespace PreciseWind
             }
             if (timeoutcount >= _maxtimeoutcount)
             {
-                if (_instrumenttype == "anem")
+                if (!firstrun && _instrumenttype == "anem")
                 {
                     updatewindlist(_lastwind_data);
                 }
-                else if (_instrumenttype == "gyro")
+                else if (!firstrun && _instrumenttype == "gyro")
                 {
                     updategyrolist(_lastgyro_data);
                 }
-                else if (_instrumenttype == "gps")
+                else if (!firstrun && _instrumenttype == "gps")
                 {
                     updategpslist(_lastgps_data);
                 }

@@ -23,10 +23,11 @@ namespace PreciseWind
         {
             XmlData temp = new XmlData();
             XmlSerializer xs = new XmlSerializer(typeof(XmlData));
-            System.IO.FileStream file = new System.IO.FileStream(filename, System.IO.FileMode.Open,
-                      System.IO.FileAccess.Read);
-            temp = (XmlData)xs.Deserialize(file);
-            file.Close();
+            using (System.IO.FileStream file = new System.IO.FileStream(filename, System.IO.FileMode.Open,
+                      System.IO.FileAccess.Read))
+            {
+                temp = (XmlData)xs.Deserialize(file);
+            }
             return temp;
         }
     }

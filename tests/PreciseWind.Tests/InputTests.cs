@@ -47,6 +47,21 @@ namespace PreciseWind.Tests
         }
 
         [Fact]
+        public void A_poll_before_the_first_reading_leaves_the_buffer_to_be_filled_by_it()
+        {
+            Bridge.Open();
+            using (Instrument anemometer = new Instrument())
+            {
+                TCPcomSingle anem = Connect(anemometer, "anem", "WIMWV");
+                Assert.Equal(1, anem.InputPulling());
+                anemometer.Send("WIMWV,090.0,R,10.0,N,A");
+                anem.InputPulling();
+
+                Assert.Equal(10.0, anem.Wind_Data_Buffer_Array[Config.Windbufferlength - 1].apparentspeed);
+            }
+        }
+
+        [Fact]
         public void Vtg_track_is_field_1_with_cog_on_and_the_gyro_heading_with_cog_off()
         {
             Bridge.Open();

@@ -13,22 +13,31 @@ namespace PreciseWind.Tests
     /// </summary>
     public class SerialTests : BridgeTest
     {
+        /// <summary>
+        /// A socat pseudo-terminal pair, once both links stand.
+        /// </summary>
+        static Process Pair(string programend, string readerend)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(programend));
+            Process pair = Process.Start("socat", "pty,raw,echo=0,link=" + programend + " pty,raw,echo=0,link=" + readerend);
+            for (int i = 0; i < 50 && !File.Exists(readerend); i++)
+            {
+                Thread.Sleep(100);
+            }
+            return pair;
+        }
+
         [Fact]
         public void The_true_wind_goes_out_as_an_mwv_sentence_with_its_checksum()
         {
             string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
             string programend = Path.Combine(folder, "program");
             string readerend = Path.Combine(folder, "reader");
-            using (Process pair = Process.Start("socat", "pty,raw,echo=0,link=" + programend + " pty,raw,echo=0,link=" + readerend))
+            using (Process pair = Pair(programend, readerend))
             using (Instrument anemometer = new Instrument())
             using (Instrument gyrocompass = new Instrument())
             using (Instrument receiver = new Instrument())
             {
-                for (int i = 0; i < 50 && !File.Exists(readerend); i++)
-                {
-                    Thread.Sleep(100);
-                }
                 SerialPort reader = new SerialPort(readerend);
                 reader.ReadTimeout = 5000;
                 reader.NewLine = "\r\n";
@@ -46,6 +55,28 @@ namespace PreciseWind.Tests
 
                 Assert.Equal("$WIMWV,90.0,T,10.0,N,A*" + Bridge.Checksum("WIMWV,90.0,T,10.0,N,A"), reader.ReadLine());
                 reader.Close();
+                pair.Kill();
+            }
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void The_port_opens_at_the_set_baud_rate_and_Stop_closes_it_even_before_a_start()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            using (Process pair = Pair(Path.Combine(folder, "program"), Path.Combine(folder, "reader")))
+            {
+                Bridge.Open();
+                SerialcomSingle serial = new SerialcomSingle();
+                serial.portname = Path.Combine(folder, "program");
+                serial.baudrate = "4800";
+
+                Assert.True(serial.StartOUTPUTCon());
+                Assert.Equal(4800, serial.serialport.BaudRate);
+                serial.StopOUTPUTCon();
+                Assert.False(serial.connected);
+                Assert.False(serial.serialport.IsOpen);
+                new SerialcomSingle().StopOUTPUTCon();
                 pair.Kill();
             }
             Directory.Delete(folder, true);
