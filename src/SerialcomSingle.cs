@@ -44,7 +44,6 @@ namespace PreciseWind
 
         public bool StartOUTPUTCon()
         {
-            bool success = true;
             // Needs an open form named MainForm with a top-level TextBox named logtxtbox. If
             // either is missing, a catch block fails when it writes the log.
             TextBox logtxtbox = Application.OpenForms["MainForm"].Controls["logtxtbox"] as TextBox;
@@ -76,7 +75,7 @@ namespace PreciseWind
             // connected is set only after Open succeeds. Every failure path returns false and
             // leaves it as it was.
             _connected = true;
-            return success;
+            return true;
         }
         #endregion
 

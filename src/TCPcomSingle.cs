@@ -177,7 +177,6 @@ namespace PreciseWind
         /// </summary>
         public bool StartInputCon()
         {
-            bool success = true;
             TextBox logtxtbox = Application.OpenForms["MainForm"].Controls["logtxtbox"] as TextBox;
             if (_inuse)
             {
@@ -203,7 +202,7 @@ namespace PreciseWind
                     return false;
                 }
                 _connected = true;
-                return success;
+                return true;
             }
             else
             {
@@ -410,12 +409,11 @@ namespace PreciseWind
         {
             int success = 1;//positive on the end of the day till proven wrong ;)
             timeoutcount = _timeoutcount + 1;
-            TextBox logtxtbox = Application.OpenForms["MainForm"].Controls["logtxtbox"] as TextBox;
             if (timeoutcount < _maxtimeoutcount && !firstrun)
             {
                 if (_instrumenttype == "anem")
                 {
-                    updatewindlist(_lastwind_data); ;
+                    updatewindlist(_lastwind_data);
                 }
                 else if (_instrumenttype == "gyro")
                 {
