@@ -21,14 +21,12 @@ namespace PreciseWind
         /// </summary>
         public static XmlData XmlDataReader(String filename)
         {
-            XmlData temp = new XmlData();
             XmlSerializer xs = new XmlSerializer(typeof(XmlData));
             using (System.IO.FileStream file = new System.IO.FileStream(filename, System.IO.FileMode.Open,
                       System.IO.FileAccess.Read))
             {
-                temp = (XmlData)xs.Deserialize(file);
+                return (XmlData)xs.Deserialize(file);
             }
-            return temp;
         }
     }
 }
