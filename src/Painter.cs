@@ -66,7 +66,7 @@ namespace PreciseWind
         {
             int cx = pbx.Width / 2;
             int cy = pbx.Height / 2;
-            int finscale = (int)(scale * 50.00000);
+            int finscale = (int)(scale * 50);
             Point curvePt0 = new Point(cx, cy);
             Point curvePt1 = new Point(cx - finscale, (int)(cy + 0.9 * finscale));
             Point curvePt2 = new Point(cx, cy - (int)(1.7 * finscale));
@@ -77,28 +77,18 @@ namespace PreciseWind
             Point tracer1 = new Point(cx, cy - cy);
             Point tracer2 = new Point(cx, cy - (cy - 50));
             Point[] tracerpts = { tracer1, tracer2 };
-            Point p1 = new Point(0, 0);
-            Point p2 = new Point(0, 0);
             try
             {
                 // Point is a struct, so each rotated copy has to be written back into the array
                 // element.
                 for (int i = 0; i < curvePts.Length; i++)
                 {
-                    p1.X = curvePts[i].X;
-                    p1.Y = curvePts[i].Y;
-                    p2 = rotate_point(cx, cy, radang, p1);
-                    curvePts[i].X = p2.X;
-                    curvePts[i].Y = p2.Y;
+                    curvePts[i] = rotate_point(cx, cy, radang, curvePts[i]);
                 }
 
                 for (int i = 0; i < tracerpts.Length; i++)
                 {
-                    p1.X = tracerpts[i].X;
-                    p1.Y = tracerpts[i].Y;
-                    p2 = rotate_point(cx, cy, radang, p1);
-                    tracerpts[i].X = p2.X;
-                    tracerpts[i].Y = p2.Y;
+                    tracerpts[i] = rotate_point(cx, cy, radang, tracerpts[i]);
                 }
                 //boreas stamp
                 String chkimg = AppDomain.CurrentDomain.BaseDirectory + "\\BoreasStamp7.png";
